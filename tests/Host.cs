@@ -1,13 +1,13 @@
 using System.Drawing;
-using jalbevio.effects.randomshapefill;
 using PaintDotNet;
 using PaintDotNet.Effects;
 using PaintDotNet.PropertySystem;
+using Effect = jalbevio.effects.randomshapefill.RandomShapeFill;
 
 namespace RandomShapeFill.Tests {
 	/// <summary>Drives the effect as the host does, over a white 120x90 picture.</summary>
 	internal static class Host {
-		public static PropertyCollection Props(jalbevio.effects.randomshapefill.RandomShapeFill effect, params object[] nameValuePairs) {
+		public static PropertyCollection Props(Effect effect, params object[] nameValuePairs) {
 			PropertyCollection props = effect.CreatePropertyCollection();
 			for (int i = 0; i < nameValuePairs.Length; i += 2) {
 				props[nameValuePairs[i]].Value = nameValuePairs[i + 1];
@@ -15,7 +15,7 @@ namespace RandomShapeFill.Tests {
 			return props;
 		}
 
-		public static int[] Render(jalbevio.effects.randomshapefill.RandomShapeFill effect, PropertyCollection props, Region selection = null) {
+		public static int[] Render(Effect effect, PropertyCollection props, Region selection = null) {
 			Surface src = new Surface(120, 90), dst = new Surface(120, 90);
 			using (Graphics g = Graphics.FromImage(src.CreateAliasedBitmap())) {
 				g.Clear(Color.White);

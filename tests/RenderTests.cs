@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
+using PaintDotNet.PropertySystem;
 using Xunit;
 using static jalbevio.effects.randomshapefill.RandomShapeFill;
+using Effect = jalbevio.effects.randomshapefill.RandomShapeFill;
 
 namespace RandomShapeFill.Tests {
 	public class RenderTests {
@@ -9,7 +11,7 @@ namespace RandomShapeFill.Tests {
 		public void EveryShapeDrawsThePrimaryColourInsideTheSelectionOnly() {
 			Rectangle sel = new Rectangle(30, 20, 60, 40);
 			foreach (ShapeNames shape in Enum.GetValues(typeof(ShapeNames))) {
-				var effect = new jalbevio.effects.randomshapefill.RandomShapeFill();
+				Effect effect = new Effect();
 				int[] pixels = Host.Render(effect, Host.Props(effect, PropertyNames.Shape, shape, PropertyNames.FillColorMode, ColorMode.Primary,
 					PropertyNames.OutlineColorMode, ColorMode.None, PropertyNames.AlphaMin, 255, PropertyNames.AA, false), new Region(sel));
 				bool drawn = false;
@@ -23,6 +25,16 @@ namespace RandomShapeFill.Tests {
 				}
 				Assert.True(drawn, shape + " drew nothing in the primary colour");
 			}
+		}
+
+		[Fact]
+		public void SameTokenRendersAlikeAndANewSeedDoesNot() {
+			Effect effect = new Effect();
+			PropertyCollection props = Host.Props(effect);
+			int[] first = Host.Render(effect, props);
+			Assert.Equal(first, Host.Render(effect, props));
+			props[PropertyNames.Seed].Value = 1;
+			Assert.NotEqual(first, Host.Render(effect, props));
 		}
 	}
 }
