@@ -17,7 +17,7 @@ namespace PaintDotNet.PropertySystem {
 
 		public string Name { get; private set; }
 
-		public bool ReadOnly { get; set; }
+		public bool ReadOnly { get; internal set; }
 
 		internal event EventHandler ValueChanged;
 
