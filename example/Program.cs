@@ -90,11 +90,11 @@ namespace jalbevio.effects.randomshapefill.Example {
 				}
 				Property property = control.Property;
 				string line = "  " + label.PadRight(16) + property.Name.PadRight(17) + "= " + property.Value;
-				if (property is Int32Property) {
-					line += ", range " + ((Int32Property)property).MinValue + ".." + ((Int32Property)property).MaxValue;
+				if (property is Int32Property range) {
+					line += ", range " + range.MinValue + ".." + range.MaxValue;
 				}
-				if (property is StaticListChoiceProperty) {
-					line += ", choices: " + string.Join(", ", ((StaticListChoiceProperty)property).ValueChoices.Select(choice =>
+				if (property is StaticListChoiceProperty list) {
+					line += ", choices: " + string.Join(", ", list.ValueChoices.Select(choice =>
 						control.ValueDisplayNames.ContainsKey(choice) ? choice + " \"" + control.ValueDisplayNames[choice] + "\"" : choice.ToString()));
 				}
 				if (control.ControlProperties.ContainsKey(ControlInfoPropertyNames.ButtonText)) {
