@@ -292,9 +292,8 @@ namespace jalbevio.effects.randomshapefill {
         protected override void OnSetRenderInfo(PropertyBasedEffectConfigToken newToken, RenderArgs dstArgs, RenderArgs srcArgs) {
             Shape = (ShapeNames)newToken.GetProperty<StaticListChoiceProperty>(PropertyNames.Shape).Value;
             Number = newToken.GetProperty<Int32Property>(PropertyNames.Number).Value;
-            // SizeMax is stored one higher. With the default of 50 this gives MaxSize 51, and the
-            // rnd.Next(MinSize, MaxSize + 1) below then yields 25..51.
-            MaxSize = (newToken.GetProperty<Int32Property>(PropertyNames.SizeMax).Value + 1);
+            // With the default of 50, the rnd.Next(MinSize, MaxSize + 1) below yields 25..50.
+            MaxSize = newToken.GetProperty<Int32Property>(PropertyNames.SizeMax).Value;
             MinSize = newToken.GetProperty<Int32Property>(PropertyNames.SizeMin).Value;
             FillColorMode = (ColorMode)newToken.GetProperty<StaticListChoiceProperty>(PropertyNames.FillColorMode).Value;
             OutlineColorMode = (ColorMode)newToken.GetProperty<StaticListChoiceProperty>(PropertyNames.OutlineColorMode).Value;
@@ -345,7 +344,8 @@ namespace jalbevio.effects.randomshapefill {
                 PdnRegion sel = EnvironmentParameters.GetSelection(SrcArgs.Bounds);
                 Rectangle selectionBounds = sel.GetBoundsInt();
                 Random rnd = new Random(Seed);
-                Graphics g = Graphics.FromImage(dst.CreateAliasedBitmap());
+                Bitmap bitmap = dst.CreateAliasedBitmap();
+                Graphics g = Graphics.FromImage(bitmap);
                 // The clip confines drawing to the selection, even where the selection is not
                 // rectangular. selectionBounds is only used to place shapes.
                 g.Clip = sel.GetRegionReadOnly();
@@ -625,6 +625,7 @@ namespace jalbevio.effects.randomshapefill {
                                 if (Outline) {
                                     g.DrawPath(outline, p2s);
                                 }
+                                p2s.Dispose();
                                 break;
                             }
                         case ShapeNames.SixPointStars: {
@@ -699,6 +700,7 @@ namespace jalbevio.effects.randomshapefill {
                                 if (Outline) {
                                     g.DrawPath(outline, arc);
                                 }
+                                arc.Dispose();
                                 break;
                             }
                         case ShapeNames.Crosses: {
@@ -844,6 +846,8 @@ namespace jalbevio.effects.randomshapefill {
                                 if (Outline) {
                                     g.DrawPath(outline, path);
                                 }
+                                path.Dispose();
+                                inverted.Dispose();
                                 break;
                             }
                         default:
@@ -854,6 +858,8 @@ namespace jalbevio.effects.randomshapefill {
                     fill.Dispose();
                     outline.Dispose();
                 }
+                g.Dispose();
+                bitmap.Dispose();
             }
             catch { }
         }
