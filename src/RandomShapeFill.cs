@@ -14,9 +14,7 @@ namespace jalbevio.effects.randomshapefill {
         public RandomShapeFill() : base(StaticName, new Bitmap(typeof(RandomShapeFill), "icon.png"), SubmenuNames.Render, EffectFlags.Configurable) { }
         public static string StaticName {
             get {
-                string s;
-                s = "Random Shape Fill";
-                return s;
+                return "Random Shape Fill";
             }
         }
 
