@@ -406,7 +406,7 @@ namespace jalbevio.effects.randomshapefill {
                     g.ResetTransform();
                     // The angle is drawn even when Straight is set, so toggling Straight changes
                     // only the rotation and not the rest of the layout.
-                    float showTime = (float)(rnd.NextDouble() * 360f);
+                    float rotation = (float)(rnd.NextDouble() * 360f);
 
 
                     if (!Straight) {
@@ -416,7 +416,7 @@ namespace jalbevio.effects.randomshapefill {
                         // shape spin about its own centre instead of about the image origin.
                         center.Offset(size.Width / 2, size.Height / 2);
                         g.TranslateTransform(center.X, center.Y);
-                        g.RotateTransform(showTime);
+                        g.RotateTransform(rotation);
                         g.TranslateTransform(-center.X, -center.Y);
                     }
 
