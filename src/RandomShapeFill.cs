@@ -300,12 +300,12 @@ namespace jalbevio.effects.randomshapefill {
             MaxAlpha = newToken.GetProperty<Int32Property>(PropertyNames.AlphaMax).Value;
             Border = newToken.GetProperty<BooleanProperty>(PropertyNames.Border).Value;
             AA = newToken.GetProperty<BooleanProperty>(PropertyNames.AA).Value;
-            int property = newToken.GetProperty<Int32Property>(PropertyNames.Seed).Value;
+            int seedValue = newToken.GetProperty<Int32Property>(PropertyNames.Seed).Value;
             // instanceSeed is fixed when the effect instance is created, so repeated renders of
             // the same token reproduce the same layout. The Randomize button changes the 0..255
             // property, and the XOR then gives a new layout. The cast keeps only the low 32 bits
             // of the ticks value.
-            Seed = (int)(property ^ instanceSeed);
+            Seed = (int)(seedValue ^ instanceSeed);
             Straight = newToken.GetProperty<BooleanProperty>(PropertyNames.Straight).Value;
 
             // None for either colour mode turns off that drawing pass entirely. The colour from
